@@ -47,11 +47,12 @@ namespace Prinodor.Tests {
         }
 
         [Fact]
-        public void HookTwiceAndEndUnhookedList() {
+        public void HookTwiceEndUnhookedListAndRecreateHandle() {
             form.Show();
             extender.EndHookProc(list);
             extender.BeginHookProc(list);
             extender.BeginHookProc(list);
+            list.BorderStyle = BorderStyle.None;
             Assert.False(Send(0x115));
         }
 
@@ -60,6 +61,7 @@ namespace Prinodor.Tests {
             form.Show();
             extender.BeginHookProc(list);
             extender.EndHookProc(list);
+            list.BorderStyle = BorderStyle.None;
             Assert.True(Send(0x115));
         }
     }

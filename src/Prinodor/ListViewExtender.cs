@@ -19,6 +19,7 @@ namespace Prinodor {
             if (!nativeWindows.Contains(control)) return;
             ListViewNativeWindow n = nativeWindows[control] as ListViewNativeWindow;
             nativeWindows.Remove(control);
+            control.HandleCreated -= new EventHandler(n.OnControlHandleCreated);
             n.ReleaseHandle();
             n = null;
         }
@@ -35,12 +36,11 @@ namespace Prinodor {
                 this.listViewExtender = listViewExtender;
                 if(control.IsHandleCreated) {
                     AssignHandle(control.Handle);
-                } else {
-                    control.HandleCreated += new EventHandler(OnControlHandleCreated);
                 }
+                control.HandleCreated += new EventHandler(OnControlHandleCreated);
                 control.HandleDestroyed += new EventHandler(OnControlHandleDestroyed);
             }
-            private void OnControlHandleCreated(object sender, EventArgs e) {
+            internal void OnControlHandleCreated(object sender, EventArgs e) {
                 AssignHandle((sender as Control).Handle);
             }
             private void OnControlHandleDestroyed(object sender, EventArgs e) {
