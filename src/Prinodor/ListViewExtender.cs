@@ -21,7 +21,6 @@ namespace Prinodor {
             nativeWindows.Remove(control);
             control.HandleCreated -= new EventHandler(n.OnControlHandleCreated);
             n.ReleaseHandle();
-            n = null;
         }
 
         protected void WndProc(ref Message m) {
